@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public enum ChallengeGroup
+{
+	Ridinghall,
+	Outdoor,
+	Freeride,
+	ChallengePack,
+	FreerideBeach,
+	COUNT,
+}

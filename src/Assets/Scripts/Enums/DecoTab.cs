@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum DecoTab
+{
+	SaddleCloth,
+	Saddle,
+	Bridle,
+	Fun,
+	All,
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IInputAxis
+{
+	Vector2 GetDelta();
+}

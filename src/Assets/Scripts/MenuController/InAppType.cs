@@ -1,0 +1,10 @@
+using System;
+
+[Serializable]
+public enum InAppType
+{
+	Freeride,
+	Outdoor,
+	PinkHorse,
+	ChallangePack,
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class Popup : MonoBehaviour
+{
+    public PopupType type;
+    public bool pauseOnOpen;
+    public bool pauseOnClose;
+    public bool hideIngameMenuWhenOpen;
+
+    public void DisableBlockingRects()
+    {
+        UIBlockingRect[] componentsInChildren = this.gameObject.GetComponentsInChildren<UIBlockingRect>();
+        for (int index = 0; index < componentsInChildren.Length; ++index)
+            componentsInChildren[index].enabled = false;
+    }
+}
