@@ -2,12 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public enum InAppType
-{
-    None,
-    PinkHorse,
-};
-
 public class Game : MonoBehaviour
 {
     [SerializeField]

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 public class ChallengeOverviewPopup : ScrollableList
 {
   public ScrollableListElement elementPrefab;
-  static ChallengeGroup lastChallengeGroup = ChallengeGroup.Origin;
+  static ChallengeGroup lastChallengeGroup = ChallengeGroup.Ridinghall;
   public static int lastChallengeIndex = -1;
 
   RidingHall ridingHall;
@@ -55,7 +55,7 @@ public class ChallengeOverviewPopup : ScrollableList
 
   private bool IsChallengePack(GateChallenge _challenge)
   {
-    return ridingHall.challengeGroup == ChallengeGroup.Origin &&
+    return ridingHall.challengeGroup == ChallengeGroup.Ridinghall &&
            _challenge.challengeGroup == ChallengeGroup.ChallengePack && 
            Game.IsProductAvailable(InAppType.ChallangePack);
   }

@@ -96,11 +96,11 @@ public class SaddleHouse : HouseInside
 
     void SetTabsButtonState ()
     {
-        for (int i = 0; i < (int)DecoTab.NumTabs; ++i)
+        for (int i = 0; i < (int)DecoTab.All; ++i)
         {
             UIButton button = GetTabButton(i);
             bool haveItem = GetNumItems(i) > 1;
-            button.SetState(haveItem ? ButtonState.Default : ButtonState.Disabled);
+            button.SetState(haveItem ? ButtonState.normal : ButtonState.disabled);
         }
     }
 

@@ -1,0 +1,4 @@
+public class AnimationInstance
+{
+    public string animName;
+}

@@ -1,0 +1,4 @@
+public interface IFocusHandler
+{
+	void OnGetFocus();
+}

@@ -1,0 +1,4 @@
+public interface IPurchasableListPopup
+{
+    void OnElementClicked(int _type, PurchasableItem _item, PurchasableListElement _element);
+}

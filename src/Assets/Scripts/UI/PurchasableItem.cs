@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PurchasableItem : MonoBehaviour
+{
+    public int price;
+}

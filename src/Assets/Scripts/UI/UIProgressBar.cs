@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class UIProgressBar : UIElement
+{
+    public float fill = 1;
+
+    protected override void Update()
+    {
+        base.Update();
+        if (guiTexture != null)
+        {
+            Rect inset = guiTexture.pixelInset;
+            inset.width *= Mathf.Clamp01(fill);
+            guiTexture.pixelInset = inset;
+        }
+    }
+}
