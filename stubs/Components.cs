@@ -95,12 +95,14 @@ namespace UnityEngine
         }
     }
 
-    // moves its transform; no collision
+    // moves its transform; the one collision is the floor at height 0 it stands on
     public class CharacterController : Collider
     {
         public void Move(Vector3 _motion)
         {
-            transform.position += _motion;
+            Vector3 p = transform.position + _motion;
+            p.y = Mathf.Max(p.y, 0);
+            transform.position = p;
         }
     }
 

@@ -171,14 +171,13 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(Type _type)
         {
-            foreach (Component c in PlayerLoop.SceneComponents())
-            {
-                if (_type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy)
-                {
-                    return c;
-                }
-            }
-            return null;
+            Object[] found = FindObjectsOfType(_type);
+            return found.Length > 0 ? found[0] : null;
+        }
+
+        public static Object[] FindObjectsOfType(Type _type)
+        {
+            return PlayerLoop.SceneComponents().FindAll(c => _type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy).ToArray();
         }
     }
 
