@@ -54,7 +54,7 @@ public static class Example
                 Frames(int.Parse(w[1]));
                 return "";
             case "click":
-                return Click(w[1]);
+                return Click(w[1], w.Length > 2 ? int.Parse(w[2]) : 1);
             case "drag":
                 Vector3 from = new Vector3(float.Parse(w[1]), float.Parse(w[2]), 0), to = new Vector3(float.Parse(w[3]), float.Parse(w[4]), 0);
                 int steps = int.Parse(w[5]);
@@ -89,10 +89,18 @@ public static class Example
         }
     }
 
-    // a tap on the active object of that name (the first one in the scene); a disabled collider takes no taps
-    static string Click(string _name)
+    // a tap on the active object of that name (the nth of them in the scene, or the first); a disabled collider takes no taps
+    static string Click(string _name, int _nth)
     {
-        GameObject go = GameObject.Find(_name);
+        GameObject go = null;
+        foreach (Transform t in UnityEngine.Object.FindObjectsOfType(typeof(Transform)))
+        {
+            if (t.name == _name && --_nth == 0)
+            {
+                go = t.gameObject;
+                break;
+            }
+        }
         if (go == null)
         {
             return "no active object named " + _name + "\n";
@@ -113,6 +121,7 @@ public static class Example
         s.AppendLine("level: " + (Game.level != null ? Game.level.name : "none"));
         Popup popup = (Popup)UnityEngine.Object.FindObjectOfType(typeof(Popup));
         s.AppendLine("popup: " + (popup != null ? popup.type.ToString() : "none"));
+        s.AppendLine("camera: " + (Camera.main != null ? Camera.main.name : "none"));
         if (NewsSystem.IsVisible())
         {
             s.AppendLine("news: shown");

@@ -39,6 +39,7 @@ public static class Scenes
     {
         GameObject go = new GameObject(_name);
         go.transform.parent = _parent;
+        go.transform.localPosition = Vector3.zero;
         return go;
     }
 
@@ -162,7 +163,7 @@ public static class Scenes
         hud.roundButtons = Ui<UIElement>("RoundButtons", ui);
         Button("HomeButton", hud.roundButtons.transform, menu, "OnUpdateMenu");
         Button("AchievementButton", hud.roundButtons.transform, menu, "OnUpdateMenu");
-        UIButton decoShop = Button("DecoShopButton", hud.roundButtons.transform, menu, "OnUpdateMenu");
+        UIButton decoShop = Button("DecoShopButton", ui, menu, "OnUpdateMenu");
         decoShop.gameObject.AddComponent<DecoReadCounter>().badge = Text("DecoBadge", decoShop.transform);
         hud.backToFarmButton = Button("BackToFarmButton", ui, menu, "OnUpdateMenu");
         hud.hackCloseButton = Button("ShittyHackCloseButton", ui, menu, "OnUpdateMenu");
@@ -259,6 +260,7 @@ public static class Scenes
         Button("CloseButton", achievements.transform, menu, "OnClosePopup");
 
         GameObject deco = PopupPrefab(PopupType.Decoration, true);
+        deco.GetComponent<Popup>().hideIngameMenuWhenOpen = true;
         DecorationPopup decoPopup = deco.AddComponent<DecorationPopup>();
         UIButton item = Button("DecoItem", null, null, null);
         PurchasableListElement element = item.gameObject.AddComponent<PurchasableListElement>();

@@ -244,14 +244,15 @@ namespace UnityEngine
                 }
             }
 
-            ResumeCoroutines(true);
-
+            // destroyed after the updates and before the frame is drawn; WaitForEndOfFrame comes after drawing
             Object[] queue = destroyQueue.ToArray();
             destroyQueue.Clear();
             foreach (Object o in queue)
             {
                 Object.DestroyImmediate(o);
             }
+
+            ResumeCoroutines(true);
         }
     }
 
