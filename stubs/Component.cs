@@ -20,13 +20,11 @@ namespace UnityEngine
 
         public Component GetComponent(Type _type) { return go.GetComponent(_type); }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool _includeInactive) { return go.GetComponentsInChildren<T>(_includeInactive); }
         public void SendMessage(string _methodName, object _value) { go.SendMessage(_methodName, _value); }
         public void SendMessage(string _methodName, object _value, SendMessageOptions _options) { go.SendMessage(_methodName, _value, _options); }
-        public void BroadcastMessage(string _methodName) { go.BroadcastMessage(_methodName); }
 
         internal void DestroyComponent()
         {
@@ -130,9 +128,9 @@ namespace UnityEngine
     {
     }
 
+    // done at once: the next frame goes on
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone { get { return true; } }
     }
 
     public sealed class Coroutine : YieldInstruction

@@ -8,7 +8,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60;
-        public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000;
 
         // the first enabled camera tagged MainCamera
@@ -108,7 +107,6 @@ namespace UnityEngine
 
     public enum WrapMode
     {
-        Default,
         Once,
         Loop,
     }

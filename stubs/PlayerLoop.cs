@@ -325,12 +325,12 @@ namespace UnityEngine
             PlayerLoop.Frame();
         }
 
-        // forgets the scene, the assets, the input and the clock
+        // ends the scene as quitting does (OnDisable, OnDestroy), and forgets the assets, the input, the clock and the news
         public static void Reset()
         {
-            foreach (Component c in PlayerLoop.SceneComponents())
+            foreach (GameObject root in PlayerLoop.roots.ToArray())
             {
-                c.destroyed = c.gameObject.destroyed = true;
+                Object.DestroyImmediate(root);
             }
             PlayerLoop.roots.Clear();
             PlayerLoop.coroutines.Clear();
@@ -340,6 +340,7 @@ namespace UnityEngine
             mouseDown = false;
             acceleration = Vector3.zero;
             quitRequested = false;
+            NewsSystem.visible = false;
             Time.Reset();
             PlayerPrefs.DeleteAll();
             Random.seed = 0;

@@ -20,7 +20,7 @@ public static class AdjustIoHandler
 
 public static class NewsSystem
 {
-    static bool visible;
+    internal static bool visible;
 
     public static void ShowNews(bool _show)
     {

@@ -6,25 +6,16 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None,
         Escape,
         Menu,
         LeftArrow,
         RightArrow,
-        UpArrow,
-        DownArrow,
-        Space,
-        Return,
     }
 
     public enum ScreenOrientation
     {
-        Unknown,
-        Portrait,
-        PortraitUpsideDown,
         LandscapeLeft,
         LandscapeRight,
-        AutoRotation,
         Landscape = LandscapeLeft,
     }
 
@@ -45,7 +36,6 @@ namespace UnityEngine
         public static float deltaTime { get { return Host.frameTime * timeScale; } }
         public static float time { get { return (float)scaledTime; } }
         public static float realtimeSinceStartup { get { return frames * Host.frameTime; } }
-        public static int frameCount { get { return frames; } }
 
         internal static void NextFrame()
         {

@@ -96,11 +96,6 @@ namespace UnityEngine
 
         public int childCount { get { return children.Count; } }
 
-        public Transform GetChild(int _index)
-        {
-            return children[_index];
-        }
-
         public Transform Find(string _name)
         {
             Transform t = this;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class UIProgressBar : UIElement
 {
-    public float fill = 1;
+    public float fill;
 
     protected override void Update()
     {

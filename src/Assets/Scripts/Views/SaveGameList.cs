@@ -68,6 +68,7 @@ public class SaveGameList : MonoBehaviour
 				if (loadData == null)
 				{
 					Debug.LogError("savegame seems to be corrupted: " + slot.fileName);
+					slot.isEmpty = true;
 					tf.SetLocalizedText("SAVESLOT_EMPTY");
 					slot.name = string.Empty;
 					slot.stars.SetText("0");
