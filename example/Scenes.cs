@@ -156,7 +156,8 @@ public static class Scenes
         }
         controller.uiPopups = Obj("uiPopups", menu.transform);
 
-        // the hud; the round buttons need a save game, so they are here and not in the main menu
+        // the hud; the achievement and deco shop buttons need a save game, so they are here and not in the main menu.
+        // the deco shop button is not under the round buttons: IngameUI shows all of those each frame, and its badge has to hide
         IngameUI hud = Add<IngameUI>("uiIngame", menu.transform);
         controller.uiIngame = hud.gameObject;
         Transform ui = hud.transform;
