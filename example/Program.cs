@@ -30,7 +30,15 @@ public static class Example
             if (line != "")
             {
                 Console.WriteLine("> " + line);
-                Console.Write(Run(line));
+                try
+                {
+                    Console.Write(Run(line));
+                }
+                catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
+                {
+                    // a missing argument, a non-number or an unknown key name
+                    Console.WriteLine("bad command: " + e.Message);
+                }
             }
         }
     }

@@ -230,7 +230,7 @@ public static class Scenes
         Button("NoButton", list.confirmDeletePopup.transform, saves, "");
         Button("CloseButton", saves.transform, menu, "OnClosePopup");
 
-        GameObject shop = PopupPrefab(PopupType.Shop, false);
+        GameObject shop = PopupPrefab(PopupType.Shop, true);
         shop.GetComponent<Popup>().pauseOnOpen = true;
         Button("CloseButton", shop.transform, menu, "OnClosePopup");
 

@@ -57,7 +57,9 @@ public class DecorationTests : Play
         Assert.Equal(0, HorseManager.GetHorse().equippedItems[0]);
         Run("drag 700 300 300 300 5\nwait 2");
         Assert.Equal(4, HorseManager.GetHorse().equippedItems[0]);
-        Run("click BackToFarmButton\nwait 60");
+        // a new visit keeps the choice
+        Run("click BackToFarmButton\nwait 60\nclick house_saddlehouse\nwait 100\nclick BackToFarmButton\nwait 60");
+        Assert.Equal(4, Saved().horses[0].equippedItems[0]);
         EnterHall();
         Run("click ChallengeSlot(Clone)\nwait 2");
         Transform model = Find<RidingHorse>().transform.FindChild("decoModel(Clone)");

@@ -36,7 +36,7 @@ public class MenuTests : Play
         Run("wait 5");
         Assert.Contains("popup: Shop", Run("click ShopButton\nwait 5\nlook"));
         Assert.Equal(0, Time.timeScale);
-        Assert.Contains("popup: MainMenu", Run("click CloseButton\nwait 5\nlook"));
+        Assert.Contains("popup: MainMenu", Run("click CloseButton\nwait 30\nlook"));
         Assert.Equal(1, Time.timeScale);
         Assert.Contains("news: shown", Run("click NewsButton\nlook"));
         Assert.DoesNotContain("news: shown", Run("key Escape\nlook"));

@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 public class StableTests : Play
@@ -20,9 +21,13 @@ public class StableTests : Play
     public void MinigameButtonsNeedXpAndWaitForTheirCooldown()
     {
         NewGame();
+        // the brush button has no cooldown bar
+        Transform brush = ((GameObject)Resources.Load("popups/PopupMinigameSelection")).transform.FindChild("BrushButton");
+        Object.DestroyImmediate(brush.FindChild("BrushCooldown").gameObject);
         string selection = EnterStable();
         Assert.Contains("button GroomButton: normal", selection);
         Assert.Contains("button BrushButton: disabled", selection);
+        Assert.DoesNotContain("Exception", log.ToString());
         Groom();
         string cooling = Run("click ContinueButton\nwait 70\nlook");
         Assert.Contains("button GroomButton: disabled", cooling);

@@ -235,7 +235,7 @@ public class Game : MonoBehaviour
         }
         MinigameInfo[] games = HorseManager.GetHorse().minigames;
 
-        float deltaMs = Time.deltaTime * Time.timeScale;
+        float deltaMs = Time.deltaTime;
 
         // tick cooldowns for all games
         for (int ix = 0; ix < games.Length; ix++)

@@ -52,7 +52,7 @@ public class Level : MonoBehaviour
 
         while (opacity > 0.0f)
         {
-            opacity -= Time.deltaTime * Time.timeScale / fadeTime;
+            opacity -= Time.deltaTime / fadeTime;
             SetFadeAlpha(opacity);
 
             yield return new WaitForSeconds(0.001f);

@@ -508,7 +508,12 @@ public class MenuController : MonoBehaviour
 
         PlayAnimation(popup.gameObject, false);
 
-        yield return new WaitForSeconds(fadeTime);
+        // in real time: a popup that pauses the game has set the time scale to zero
+        float endTime = Time.realtimeSinceStartup + fadeTime;
+        while (Time.realtimeSinceStartup < endTime)
+        {
+            yield return null;
+        }
 
         ClosePopup();
 

@@ -135,7 +135,7 @@ public class SaveData : ISaveGame
         if (newLevel > oldLevel)
         {
             Debug.Log("user has reached new level... so give him a coin");
-            AddMoney(1);
+            AddMoney(newLevel - oldLevel);
         }
 
         Game.Save();

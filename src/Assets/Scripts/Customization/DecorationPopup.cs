@@ -109,7 +109,7 @@ public class DecorationPopup : AdScrollableList, IPurchasableListPopup
       Game.Save();
     }
 
-    HouseSelection selection = Game.level.GetComponent<HouseSelection>();
+    HouseSelection selection = Game.level != null ? Game.level.GetComponent<HouseSelection>() : null;
     if (selection != null)
     {
       selection.CheckMessagePopups();

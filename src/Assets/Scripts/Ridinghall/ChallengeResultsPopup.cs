@@ -26,7 +26,7 @@ public class ChallengeResultsPopup : MonoBehaviour
     ingameUI.Update();
 
     InfoTextPopup tip = GetComponentInChildren<InfoTextPopup>();
-    int rnd = Random.Range(1, numRandomTips);
+    int rnd = Random.Range(1, numRandomTips + 1);
     tip.Setup(Portrait.Riding, "TIP_" + rnd);
   }
 

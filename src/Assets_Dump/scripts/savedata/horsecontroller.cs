@@ -133,8 +133,8 @@ public class RidingHorse : MonoBehaviour
     private void UpdateInput()
     {
         Vector2 delta = this.steeringControl.GetDelta();
-        float num1 = delta.x * Time.timeScale * Time.deltaTime * 100f;
-        float num2 = this.maxDelta * Time.timeScale * Time.deltaTime;
+        float num1 = delta.x * Time.deltaTime * 100f;
+        float num2 = this.maxDelta * Time.deltaTime;
         float a = num1 - this.oldOffset;
         a = Mathf.Clamp(a, -num2, num2);
         this.totalRotation += a * this.steeringSensitivity;
@@ -182,7 +182,7 @@ public class RidingHorse : MonoBehaviour
         {
             Vector3 p1 = this.target.gameObject.transform.position;
             p1.y = this.transform.position.y;
-            float num1 = this.currentRunMode.speed * Time.deltaTime * Time.timeScale;
+            float num1 = this.currentRunMode.speed * Time.deltaTime;
             Vector3 p2 = Vector3.MoveTowards(this.transform.position, p1, num1);
             p2.y = this.transform.position.y;
             Vector3 vector3 = p2 - this.transform.position;

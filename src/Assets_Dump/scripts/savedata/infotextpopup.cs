@@ -69,8 +69,8 @@ public class InfoTextPopup : MonoBehaviour
                 this.text.SetLocalizedText("ACHIEVEMENT_TUTORIAL");
                 this.SetPortrait(Portrait.Farm);
             }
-            int index = instance.pendingIds[0];
-            this.StartCoroutine(this.ShowAchievementDelayed(index));
+            foreach (int index in instance.pendingIds)
+                this.StartCoroutine(this.ShowAchievementDelayed(index));
         }
         instance.pendingIds.Clear();
     }

@@ -57,7 +57,7 @@ public class VirtualAxis : MonoBehaviour, IInputAxis
 		{
 			delta = pos01 - fingerDownPos;
 		}
-		else
+		else if (_fingerIndex == startFingerIndex)
 		{
 			delta = Vector2.zero;
 		}

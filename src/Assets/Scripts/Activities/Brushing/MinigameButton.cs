@@ -30,7 +30,10 @@ public class MinigameButton : MonoBehaviour
 		if(!HasEnoughXP())
 		{
 			ui_button.SetState(ButtonState.disabled);
-			Utils.SetActiveRecursively(bar.gameObject, false);
+			if(bar != null)
+			{
+				Utils.SetActiveRecursively(bar.gameObject, false);
+			}
 			return;
 		}
 

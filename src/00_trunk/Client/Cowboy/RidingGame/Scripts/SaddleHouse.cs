@@ -30,7 +30,10 @@ public class SaddleHouse : HouseInside
         Debug.Log( "purchased items: " + Utils.IntArrayToString( Game.GetSaveData().purchasedDecoIds ) );
 
         Horse horse = HorseManager.GetHorse();
-        horse.equippedItems = DecoManager.GetDefaultEquipment();
+        if (horse.equippedItems == null)
+        {
+            horse.equippedItems = DecoManager.GetDefaultEquipment();
+        }
 
         Game.Save();
 
