@@ -35,51 +35,48 @@ public class InfoTextPopup : MonoBehaviour
         InfoTextPopup infoTextPopup = InfoTextPopup.ShowPopup();
         infoTextPopup.strokeGame = (StrokeMinigame) Object.FindObjectOfType(typeof (StrokeMinigame));
         infoTextPopup.strokeGame.enabled = false;
-        string str = "NPC_Minigame" + (object) infoTextPopup.strokeGame.currentVariation.minigameType;
-        infoTextPopup.Setup(Portrait.Stable, str);
+        infoTextPopup.Setup(Portrait.Stable, "NPC_Minigame" + infoTextPopup.strokeGame.currentVariation.minigameType);
     }
 
     public static void ShowAchievementsIfRequired()
     {
-        AchievementSystem instance = AchievementSystem.GetInstance();
-        if (instance.pendingIds.Count == 0)
+        if (AchievementSystem.GetInstance().pendingIds.Count == 0)
         {
-            Debug.Log((object) "no new achievements - popup is not necessary");
+            Debug.Log("no new achievements - popup is not necessary");
         }
         else
         {
             Popup popup = Game.GetMenuController().GetPopup();
-            InfoTextPopup infoTextPopup = (Object) popup == (Object) null ? InfoTextPopup.ShowPopup() : popup.GetComponent<InfoTextPopup>();
-            if (!((Object) infoTextPopup != (Object) null))
+            InfoTextPopup infoTextPopup = popup == null ? InfoTextPopup.ShowPopup() : popup.GetComponent<InfoTextPopup>();
+            if (infoTextPopup == null)
                 return;
             infoTextPopup.text.SetLocalizedText("ACHIEVEMENT_NOTIFY");
-            infoTextPopup.AchievementStuff();
+            infoTextPopup.ShowPendingAchievements();
         }
     }
 
-    private void AchievementStuff()
+    private void ShowPendingAchievements()
     {
-        AchievementSystem instance = AchievementSystem.GetInstance();
-        if (instance.pendingIds.Count > 0)
+        AchievementSystem achievementSystem = AchievementSystem.GetInstance();
+        if (achievementSystem.pendingIds.Count > 0)
         {
-            int length = Game.GetSaveData().achievementData.completedAchievements.Length;
-            if (length == 0)
+            if (Game.GetSaveData().achievementData.completedAchievements.Length == 0)
             {
-                Debug.LogError((object) "first achievement");
+                Debug.LogError("first achievement");
                 this.text.SetLocalizedText("ACHIEVEMENT_TUTORIAL");
                 this.SetPortrait(Portrait.Farm);
             }
-            foreach (int index in instance.pendingIds)
-                this.StartCoroutine(this.ShowAchievementDelayed(index));
+            foreach (int id in achievementSystem.pendingIds)
+                this.StartCoroutine(this.ShowAchievementDelayed(id));
         }
-        instance.pendingIds.Clear();
+        achievementSystem.pendingIds.Clear();
     }
 
     public IEnumerator ShowAchievementDelayed(int _id)
     {
-        yield return (object) new WaitForSeconds(0.01f);
+        yield return new WaitForSeconds(0.01f);
         Achievement achievement = AchievementSystem.GetInstance().GetAchievement(_id);
-        AchievementElement achievementElement = (AchievementElement) Object.Instantiate((Object) this.elementPrefab);
+        AchievementElement achievementElement = (AchievementElement) Object.Instantiate(this.elementPrefab);
         achievementElement.transform.parent = this.achievementContainer;
         achievementElement.Setup(achievement);
     }
@@ -89,23 +86,23 @@ public class InfoTextPopup : MonoBehaviour
         switch (_portrait)
         {
             case Portrait.Riding:
-                this.portrait.texture = (Texture) this.portraitRiding;
+                this.portrait.texture = this.portraitRiding;
                 break;
             case Portrait.Stable:
-                this.portrait.texture = (Texture) this.portraitStable;
+                this.portrait.texture = this.portraitStable;
                 break;
             case Portrait.SaddleHouse:
-                this.portrait.texture = (Texture) this.portraitSaddleHouse;
+                this.portrait.texture = this.portraitSaddleHouse;
                 break;
             default:
-                this.portrait.texture = (Texture) this.portraitFarm;
+                this.portrait.texture = this.portraitFarm;
                 break;
         }
     }
 
     public void OnCloseSelf(EventInfo _info)
     {
-        if ((Object) this.strokeGame != (Object) null)
+        if (this.strokeGame != null)
             this.strokeGame.enabled = true;
         if (this.callback != null)
             this.callback();

@@ -14,6 +14,6 @@ public class AchievementData
     public AchievementData()
     {
         this.completedAchievements = new int[0];
-        this.strokeGameCounts = new int[19];
+        this.strokeGameCounts = new int[(int) MinigameType.COUNT];
     }
 }

@@ -26,7 +26,7 @@ public class Horse
         }
         set
         {
-            if ((double) value > (double) this.m_energy && (double) this.m_energy < (double) Horse.MAX_ENERGY)
+            if (value > this.m_energy && this.m_energy < Horse.MAX_ENERGY)
                 Game.pendingEnergyParticle = true;
             this.m_energy = Mathf.Clamp(value, 0.0f, Horse.MAX_ENERGY);
         }

@@ -29,7 +29,7 @@ public class IngameUI : MonoBehaviour
 
     private ParticleSystem SetupParticle(ParticleSystem _prefab)
     {
-        ParticleSystem particleSystem = (ParticleSystem) Object.Instantiate((Object) _prefab);
+        ParticleSystem particleSystem = (ParticleSystem) Object.Instantiate(_prefab);
         particleSystem.Stop();
         this.KeepParticleAtCamera(particleSystem, _prefab);
         return particleSystem;
@@ -37,7 +37,7 @@ public class IngameUI : MonoBehaviour
 
     private void KeepParticleAtCamera(ParticleSystem _p, ParticleSystem _prefab)
     {
-        if ((Object) _p == (Object) null || (Object) Camera.main == (Object) null)
+        if (_p == null || Camera.main == null)
             return;
         _p.transform.parent = Camera.main.transform;
         _p.transform.localPosition = _prefab.transform.position;
@@ -47,27 +47,27 @@ public class IngameUI : MonoBehaviour
 
     public void Update()
     {
-        if ((Object) Game.level == (Object) null)
+        if (Game.level == null)
             return;
-        HouseInside component = Game.level.GetComponent<HouseInside>();
-        bool flag = (Object) component != (Object) null && component is RidingHall;
-        Utils.SetActiveRecursively(this.hackCloseButton.gameObject, flag);
+        HouseInside houseInside = Game.level.GetComponent<HouseInside>();
+        bool isRidingHall = houseInside != null && houseInside is RidingHall;
+        Utils.SetActiveRecursively(this.hackCloseButton.gameObject, isRidingHall);
         this.KeepParticleAtCamera(this.energyParticle, this.energyParticlePrefab);
         this.KeepParticleAtCamera(this.xpParticle, this.xpParticlePrefab);
-        if ((Object) component == (Object) null)
+        if (houseInside == null)
         {
             this.backToFarmButton.gameObject.SetActive(false);
             Utils.SetActiveRecursively(this.roundButtons.gameObject, true);
         }
         else
         {
-            this.backToFarmButton.gameObject.SetActive(component.showBackToFarmButton);
-            Utils.SetActiveRecursively(this.roundButtons.gameObject, component.showMainMenuButton);
-            bool visible = component.showProgressBars;
-            if (component is RidingHall)
+            this.backToFarmButton.gameObject.SetActive(houseInside.showBackToFarmButton);
+            Utils.SetActiveRecursively(this.roundButtons.gameObject, houseInside.showMainMenuButton);
+            bool visible = houseInside.showProgressBars;
+            if (houseInside is RidingHall)
             {
                 Popup popup = Game.GetMenuController().GetPopup();
-                if ((Object) popup != (Object) null && (popup.type == PopupType.ChallengeResults || popup.type == PopupType.ChallengeOverview))
+                if (popup != null && (popup.type == PopupType.ChallengeResults || popup.type == PopupType.ChallengeOverview))
                     visible = true;
             }
             Utils.SetActiveRecursively(this.energyBar.gameObject, visible);
@@ -82,14 +82,14 @@ public class IngameUI : MonoBehaviour
         float energy = HorseManager.GetHorse().energy;
         int xp = saveData.GetXp();
         int levelFromXp = XP.GetLevelFromXp(xp);
-        int xpForLevel1 = XP.GetXpForLevel(levelFromXp);
-        int xpForLevel2 = XP.GetXpForLevel(levelFromXp + 1);
+        int levelStartXp = XP.GetXpForLevel(levelFromXp);
+        int nextLevelXp = XP.GetXpForLevel(levelFromXp + 1);
         this.energyBar.fill = energy / Horse.MAX_ENERGY;
-        this.xpBar.fill = (float) (xp - xpForLevel1) / (float) (xpForLevel2 - xpForLevel1);
+        this.xpBar.fill = (float) (xp - levelStartXp) / (nextLevelXp - levelStartXp);
         this.txtLevel.SetText(levelFromXp.ToString());
         this.txtMoney.SetText(saveData.GetMoney().ToString());
-        this.horseTypeIcon.texture = (Texture) HorseManager.GetHorsePrefabForSlot(HorseManager.GetHorse().slot).iconTexture;
-        if ((Object) component == (Object) null)
+        this.horseTypeIcon.texture = HorseManager.GetHorsePrefabForSlot(HorseManager.GetHorse().slot).iconTexture;
+        if (houseInside == null)
             return;
         if (Game.pendingEnergyParticle)
         {
@@ -124,7 +124,7 @@ public class IngameUI : MonoBehaviour
         for (int index = 0; index < 13; ++index)
         {
             this.xpIcon.enabled = !this.xpIcon.enabled;
-            yield return (object) new WaitForSeconds(0.25f);
+            yield return new WaitForSeconds(0.25f);
         }
         this.xpIcon.enabled = true;
     }

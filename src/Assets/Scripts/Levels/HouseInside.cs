@@ -13,16 +13,15 @@ public class HouseInside : Level
     {
         base.Start();
         FlurryHandler.LogEvent("enter_house_inside");
-        if (this.useCameraController && (Object) this.startCamera != (Object) null)
+        if (this.useCameraController && this.startCamera != null)
         {
-            CameraControl instance = CameraControl.GetInstance();
-            instance.InstantlySetTarget(this.startCamera);
+            CameraControl.GetInstance().InstantlySetTarget(this.startCamera);
         }
         else
             this.SetMainCameraEnabled(false);
-        AtmoSoundPlayer componentInChildren = this.GetComponentInChildren<AtmoSoundPlayer>();
-        if ((Object) componentInChildren != (Object) null)
-            componentInChildren.SetActive(true);
+        AtmoSoundPlayer atmoSound = this.GetComponentInChildren<AtmoSoundPlayer>();
+        if (atmoSound != null)
+            atmoSound.SetActive(true);
         if (!this.showMainMenu)
             return;
         Game.GetMenuController().ShowMainMenu();
@@ -43,13 +42,13 @@ public class HouseInside : Level
 
     private void SetMainCameraEnabled(bool _enabled)
     {
-        if ((Object) this.startCamera != (Object) null)
+        if (this.startCamera != null)
             this.startCamera.camera.enabled = !_enabled;
-        CameraControl instance = CameraControl.GetInstance();
-        if (!((Object) instance != (Object) null))
+        CameraControl cameraControl = CameraControl.GetInstance();
+        if (cameraControl == null)
             return;
-        instance.camera.enabled = _enabled;
-        instance.GetComponent<AudioListener>().enabled = _enabled;
-        instance.GetComponent<GUILayer>().enabled = _enabled;
+        cameraControl.camera.enabled = _enabled;
+        cameraControl.GetComponent<AudioListener>().enabled = _enabled;
+        cameraControl.GetComponent<GUILayer>().enabled = _enabled;
     }
 }

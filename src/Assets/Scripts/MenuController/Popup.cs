@@ -9,8 +9,8 @@ public class Popup : MonoBehaviour
 
     public void DisableBlockingRects()
     {
-        UIBlockingRect[] componentsInChildren = this.gameObject.GetComponentsInChildren<UIBlockingRect>();
-        for (int index = 0; index < componentsInChildren.Length; ++index)
-            componentsInChildren[index].enabled = false;
+        UIBlockingRect[] blockingRects = this.gameObject.GetComponentsInChildren<UIBlockingRect>();
+        for (int index = 0; index < blockingRects.Length; ++index)
+            blockingRects[index].enabled = false;
     }
 }

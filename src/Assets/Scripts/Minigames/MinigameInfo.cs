@@ -10,41 +10,40 @@ public class MinigameInfo
 
     public static MinigameInfo[] InitDefaultArray()
     {
-        MinigameInfo[] minigameInfoArray = new MinigameInfo[19];
-        for (int index = 0; index < minigameInfoArray.Length; ++index)
+        MinigameInfo[] minigames = new MinigameInfo[(int) MinigameType.COUNT];
+        for (int index = 0; index < minigames.Length; ++index)
         {
             MinigameInfo minigameInfo = new MinigameInfo();
             minigameInfo.minigameType = (MinigameType) index;
-            minigameInfoArray[index] = minigameInfo;
+            minigames[index] = minigameInfo;
         }
-        return minigameInfoArray;
+        return minigames;
     }
 
     public static MinigameInfo GetMinigameInfo(MinigameType _minigameType, Horse _horse)
     {
-        if (_horse.minigames.Length < 19)
+        if (_horse.minigames.Length < (int) MinigameType.COUNT)
         {
-            Debug.LogWarning((object) "savegame migration: updating list of minigame info");
-            MinigameInfo[] minigameInfoArray = MinigameInfo.InitDefaultArray();
-            int length = Mathf.Min(_horse.minigames.Length, minigameInfoArray.Length);
-            for (int index = 0; index < length; ++index)
+            Debug.LogWarning("savegame migration: updating list of minigame info");
+            MinigameInfo[] minigames = MinigameInfo.InitDefaultArray();
+            int numKept = Mathf.Min(_horse.minigames.Length, minigames.Length);
+            for (int index = 0; index < numKept; ++index)
             {
-                minigameInfoArray[index].numPlayed = _horse.minigames[index].numPlayed;
-                minigameInfoArray[index].cooldownSeconds = _horse.minigames[index].cooldownSeconds;
+                minigames[index].numPlayed = _horse.minigames[index].numPlayed;
+                minigames[index].cooldownSeconds = _horse.minigames[index].cooldownSeconds;
             }
-            _horse.minigames = minigameInfoArray;
+            _horse.minigames = minigames;
         }
         return _horse.minigames[(int) _minigameType];
     }
 
     public static int GetNumPlayedAll(MinigameType _minigameType)
     {
-        int num = 0;
+        int numPlayed = 0;
         foreach (Horse horse in Game.GetSaveData().horses)
         {
-            MinigameInfo minigameInfo = MinigameInfo.GetMinigameInfo(_minigameType, horse);
-            num += minigameInfo.numPlayed;
+            numPlayed += MinigameInfo.GetMinigameInfo(_minigameType, horse).numPlayed;
         }
-        return num;
+        return numPlayed;
     }
 }

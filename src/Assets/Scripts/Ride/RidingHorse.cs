@@ -45,18 +45,17 @@ public class RidingHorse : MonoBehaviour
     {
         this.controller = this.GetComponent<CharacterController>();
         this.target = new GameObject("horse_target");
-        HorsePrefab horseModel = HorseManager.GetCurrentHorseModel();
-        this.prefabInstance = (HorsePrefab) Object.Instantiate((Object) horseModel);
-        GameObject gameObject = this.prefabInstance.gameObject;
-        gameObject.transform.parent = this.transform;
-        gameObject.transform.localPosition = Vector3.zero;
-        Object.Destroy((Object) this.prefabInstance.horseStable.gameObject);
+        this.prefabInstance = (HorsePrefab) Object.Instantiate(HorseManager.GetCurrentHorseModel());
+        GameObject horseObject = this.prefabInstance.gameObject;
+        horseObject.transform.parent = this.transform;
+        horseObject.transform.localPosition = Vector3.zero;
+        Object.Destroy(this.prefabInstance.horseStable.gameObject);
         this.SetRiderEnabled(false);
-        this.anim = gameObject.GetComponentInChildren<Animation>();
-        GameObject gameObject1 = (GameObject) Object.Instantiate((Object) this.pimpItemsPrefab);
-        gameObject1.transform.parent = this.transform;
-        SaddleHouse.UpdateItems(gameObject1.transform, true, this.anim);
-        this.pimpAnim = gameObject1.animation;
+        this.anim = horseObject.GetComponentInChildren<Animation>();
+        GameObject pimpItems = (GameObject) Object.Instantiate(this.pimpItemsPrefab);
+        pimpItems.transform.parent = this.transform;
+        SaddleHouse.UpdateItems(pimpItems.transform, true, this.anim);
+        this.pimpAnim = pimpItems.animation;
         this.gearSlider.maxValue = this.runModes.Length - 1;
         this.gearSlider.startValue = 1;
         this.SetRunMode(1);
@@ -100,12 +99,12 @@ public class RidingHorse : MonoBehaviour
     {
         if (this.currentRunIndex == _index || this.isJumping)
             return;
-        Debug.Log((object) ("runMode: " + (object) this.currentRunIndex + " -> " + (object) _index));
+        Debug.Log("runMode: " + this.currentRunIndex + " -> " + _index);
         this.currentRunIndex = _index;
         this.currentRunMode = this.runModes[_index];
-        SinusShake[] componentsInChildren = this.GetComponentsInChildren<SinusShake>();
-        for (int index1 = 0; index1 < componentsInChildren.Length; ++index1)
-            componentsInChildren[index1].shakeInfo = this.currentRunMode.shakeInfo;
+        SinusShake[] shakes = this.GetComponentsInChildren<SinusShake>();
+        for (int index = 0; index < shakes.Length; ++index)
+            shakes[index].shakeInfo = this.currentRunMode.shakeInfo;
         this.anim.CrossFade(this.currentRunMode.animCenter, 0.3f);
         this.anim.Blend(this.currentRunMode.animLeft, 0.0f);
         this.anim.Blend(this.currentRunMode.animRight, 0.0f);
@@ -114,15 +113,12 @@ public class RidingHorse : MonoBehaviour
         this.pimpAnim.Blend(this.currentRunMode.animRight, 0.0f);
         this.audioSrc.clip = this.currentRunMode.sound;
         this.audioSrc.Play();
-        this.gearIndicator.texture = (Texture) this.currentRunMode.texture;
+        this.gearIndicator.texture = this.currentRunMode.texture;
     }
 
     private void ChangeGear(int _delta)
     {
-        int _index = this.currentRunIndex + _delta;
-        int num = Mathf.Max(0, _index);
-        int _index1 = Mathf.Min(num, this.runModes.Length - 1);
-        this.SetRunMode(_index1);
+        this.SetRunMode(Mathf.Min(Mathf.Max(0, this.currentRunIndex + _delta), this.runModes.Length - 1));
     }
 
     public void Stop()
@@ -133,41 +129,36 @@ public class RidingHorse : MonoBehaviour
     private void UpdateInput()
     {
         Vector2 delta = this.steeringControl.GetDelta();
-        float num1 = delta.x * Time.deltaTime * 100f;
-        float num2 = this.maxDelta * Time.deltaTime;
-        float a = num1 - this.oldOffset;
-        a = Mathf.Clamp(a, -num2, num2);
-        this.totalRotation += a * this.steeringSensitivity;
-        float y1 = this.target.transform.eulerAngles.y;
-        Quaternion quaternion1 = Quaternion.identity;
-        quaternion1.eulerAngles = new Vector3(0.0f, y1, 0.0f);
-        Quaternion quaternion2 = Quaternion.identity;
-        quaternion2.eulerAngles = new Vector3(0.0f, this.totalRotation, 0.0f);
-        this.target.transform.rotation = Quaternion.Lerp(quaternion2, quaternion1, this.steerSmooth);
-        float num4 = Mathf.Clamp01(a / num2);
-        float num5 = Mathf.Clamp01(-a / num2);
-        float weight1 = this.anim[this.currentRunMode.animLeft].weight;
-        float weight2 = this.anim[this.currentRunMode.animRight].weight;
-        float num6 = 0.9f;
-        float num7 = weight1 * num6 + (1f - num6) * num5;
-        float num8 = weight2 * num6 + (1f - num6) * num4;
-        float num9 = Mathf.Floor(num7 * 1000f) / 1000f;
-        float num10 = Mathf.Floor(num8 * 1000f) / 1000f;
-        this.anim[this.currentRunMode.animLeft].weight = num9;
-        this.anim[this.currentRunMode.animRight].weight = num10;
-        this.pimpAnim[this.currentRunMode.animLeft].weight = num9;
-        this.pimpAnim[this.currentRunMode.animRight].weight = num10;
+        float offset = delta.x * Time.deltaTime * 100f;
+        float maxStep = this.maxDelta * Time.deltaTime;
+        float step = Mathf.Clamp(offset - this.oldOffset, -maxStep, maxStep);
+        this.totalRotation += step * this.steeringSensitivity;
+        Quaternion currentRotation = Quaternion.identity;
+        currentRotation.eulerAngles = new Vector3(0.0f, this.target.transform.eulerAngles.y, 0.0f);
+        Quaternion newRotation = Quaternion.identity;
+        newRotation.eulerAngles = new Vector3(0.0f, this.totalRotation, 0.0f);
+        this.target.transform.rotation = Quaternion.Lerp(newRotation, currentRotation, this.steerSmooth);
+        float rightAmount = Mathf.Clamp01(step / maxStep);
+        float leftAmount = Mathf.Clamp01(-step / maxStep);
+        float smoothing = 0.9f;
+        float leftWeight = this.anim[this.currentRunMode.animLeft].weight * smoothing + (1f - smoothing) * leftAmount;
+        float rightWeight = this.anim[this.currentRunMode.animRight].weight * smoothing + (1f - smoothing) * rightAmount;
+        leftWeight = Mathf.Floor(leftWeight * 1000f) / 1000f;
+        rightWeight = Mathf.Floor(rightWeight * 1000f) / 1000f;
+        this.anim[this.currentRunMode.animLeft].weight = leftWeight;
+        this.anim[this.currentRunMode.animRight].weight = rightWeight;
+        this.pimpAnim[this.currentRunMode.animLeft].weight = leftWeight;
+        this.pimpAnim[this.currentRunMode.animRight].weight = rightWeight;
     }
 
     private void MoveTargetAhead()
     {
-        float num = 1f + this.runModes[this.runModes.Length - 1].slowdownDistance;
-        this.target.transform.position = this.transform.position + this.target.transform.forward * num;
+        float aheadDistance = 1f + this.runModes[this.runModes.Length - 1].slowdownDistance;
+        this.target.transform.position = this.transform.position + this.target.transform.forward * aheadDistance;
         Vector3 position = this.target.transform.position;
         if (!this.walkArea.bounds.Contains(position))
         {
-            Vector3 vector3 = this.walkArea.ClosestPointOnBounds(position);
-            this.target.transform.position = vector3;
+            this.target.transform.position = this.walkArea.ClosestPointOnBounds(position);
         }
     }
 
@@ -180,21 +171,20 @@ public class RidingHorse : MonoBehaviour
         this.transform.eulerAngles = eulerAngles;
         if (!this.IsAtTarget())
         {
-            Vector3 p1 = this.target.gameObject.transform.position;
-            p1.y = this.transform.position.y;
-            float num1 = this.currentRunMode.speed * Time.deltaTime;
-            Vector3 p2 = Vector3.MoveTowards(this.transform.position, p1, num1);
-            p2.y = this.transform.position.y;
-            Vector3 vector3 = p2 - this.transform.position;
-            vector3.y = -0.02f;
-            this.controller.Move(vector3);
-            this.travelledDistance += vector3.magnitude;
+            Vector3 targetPosition = this.target.gameObject.transform.position;
+            targetPosition.y = this.transform.position.y;
+            Vector3 newPosition = Vector3.MoveTowards(this.transform.position, targetPosition, this.currentRunMode.speed * Time.deltaTime);
+            newPosition.y = this.transform.position.y;
+            Vector3 move = newPosition - this.transform.position;
+            move.y = -0.02f;
+            this.controller.Move(move);
+            this.travelledDistance += move.magnitude;
         }
     }
 
     private bool IsAtTarget()
     {
-        return (double) this.GetTargetDistance() <= (double) this.stopDistance;
+        return this.GetTargetDistance() <= this.stopDistance;
     }
 
     private float GetTargetDistance()
@@ -208,7 +198,7 @@ public class RidingHorse : MonoBehaviour
     {
         if (this.isJumping)
         {
-            Debug.LogWarning((object) "input disabled (already jumping?)");
+            Debug.LogWarning("input disabled (already jumping?)");
         }
         else
         {

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class RidingHall : HouseInside
 {
-    private static UnityEngine.Object[] prefabs;
+    private static Object[] prefabs;
     public ChallengeGroup challengeGroup;
     public BoxCollider walkArea;
     public GameObject horsePrefab;
@@ -42,8 +42,8 @@ public class RidingHall : HouseInside
             saveData.hasSeenRiding[index] = true;
             if (this.challengeGroup == ChallengeGroup.Freeride || this.challengeGroup == ChallengeGroup.FreerideBeach)
             {
-                saveData.hasSeenRiding[2] = true;
-                saveData.hasSeenRiding[4] = true;
+                saveData.hasSeenRiding[(int) ChallengeGroup.Freeride] = true;
+                saveData.hasSeenRiding[(int) ChallengeGroup.FreerideBeach] = true;
             }
         }
         else
@@ -52,12 +52,12 @@ public class RidingHall : HouseInside
 
     public override void OnBack()
     {
-        if ((Object) this.challenge == (Object) null)
+        if (this.challenge == null)
         {
             Popup popup = Game.GetMenuController().GetPopup();
-            if ((Object) popup != (Object) null && popup.type == PopupType.ChallengeResults)
+            if (popup != null && popup.type == PopupType.ChallengeResults)
             {
-                Debug.LogError((object) "TODO: check if this can happen at all...");
+                Debug.LogError("TODO: check if this can happen at all...");
                 MenuController.ClosePopup();
                 Game.GetMenuController().ShowPopup(PopupType.ChallengeOverview, PopupBehavior.ReopenIfAlreadyPresent);
             }
@@ -73,33 +73,33 @@ public class RidingHall : HouseInside
         else
         {
             MenuController.ClosePopup();
-            this.OnEndRiding((EventInfo) null);
+            this.OnEndRiding(null);
         }
     }
 
     protected void OnDestroy()
     {
         base.OnDestroy();
-        if ((Object) this.mainCamera != (Object) null)
+        if (this.mainCamera != null)
             this.mainCamera.gameObject.SetActive(true);
-        if ((Object) this.horseCamera != (Object) null)
+        if (this.horseCamera != null)
             this.horseCamera.gameObject.SetActive(false);
-        if (!((Object) this.challenge != (Object) null))
+        if (this.challenge == null)
             return;
-        Object.DestroyImmediate((Object) this.challenge, true);
+        Object.DestroyImmediate(this.challenge, true);
     }
 
     public static void FindChallenges()
     {
-        UnityEngine.Object[] objArray = Resources.LoadAll(RidingHall.challengePath);
-        RidingHall.prefabs = new UnityEngine.Object[objArray.Length];
-        for (int index = 0; index < objArray.Length; ++index)
+        Object[] loaded = Resources.LoadAll(RidingHall.challengePath);
+        RidingHall.prefabs = new Object[loaded.Length];
+        for (int index = 0; index < loaded.Length; ++index)
         {
-            GateChallenge component = ((GameObject) objArray[index]).GetComponent<GateChallenge>();
-            if ((Object) component == (Object) null)
-                Debug.LogError((object) ("challenge has no GateChallange component attached: " + (object) objArray[index]));
+            GateChallenge challenge = ((GameObject) loaded[index]).GetComponent<GateChallenge>();
+            if (challenge == null)
+                Debug.LogError("challenge has no GateChallange component attached: " + loaded[index]);
             else
-                RidingHall.prefabs[component.id] = objArray[index];
+                RidingHall.prefabs[challenge.id] = loaded[index];
         }
     }
 
@@ -108,17 +108,16 @@ public class RidingHall : HouseInside
         this.DestroyChallenge();
         Resources.UnloadUnusedAssets();
         this.CreateHorse();
-        GameObject challengePrefab = RidingHall.GetChallengePrefab(_index);
-        GameObject gameObject = (GameObject) Object.Instantiate((Object) challengePrefab);
-        this.challenge = gameObject.GetComponent<GateChallenge>();
+        GameObject challengeObject = (GameObject) Object.Instantiate(RidingHall.GetChallengePrefab(_index));
+        this.challenge = challengeObject.GetComponent<GateChallenge>();
         this.challenge.transform.parent = Game.level.transform;
     }
 
     private void CreateHorse()
     {
-        GameObject gameObject = (GameObject) Object.Instantiate((Object) this.horsePrefab);
-        gameObject.transform.parent = Game.level.transform;
-        this.horse = gameObject.GetComponentInChildren<RidingHorse>();
+        GameObject horseObject = (GameObject) Object.Instantiate(this.horsePrefab);
+        horseObject.transform.parent = Game.level.transform;
+        this.horse = horseObject.GetComponentInChildren<RidingHorse>();
         this.horseCamera = this.horse.GetComponentInChildren<Camera>();
         this.horseCamera.gameObject.SetActive(true);
         this.horse.walkArea = this.walkArea;
@@ -127,10 +126,10 @@ public class RidingHall : HouseInside
 
     private void RemoveHorse()
     {
-        if ((Object) this.horse != (Object) null)
-            Object.DestroyImmediate((Object) this.horse.gameObject.transform.parent.gameObject, true);
-        this.horse = (RidingHorse) null;
-        this.horseCamera = (Camera) null;
+        if (this.horse != null)
+            Object.DestroyImmediate(this.horse.gameObject.transform.parent.gameObject, true);
+        this.horse = null;
+        this.horseCamera = null;
         this.mainCamera.gameObject.SetActive(true);
     }
 
@@ -163,19 +162,19 @@ public class RidingHall : HouseInside
 
     private void DestroyChallenge()
     {
-        if ((Object) this.challenge != (Object) null)
-            Object.DestroyImmediate((Object) this.challenge.gameObject, true);
-        this.challenge = (GateChallenge) null;
+        if (this.challenge != null)
+            Object.DestroyImmediate(this.challenge.gameObject, true);
+        this.challenge = null;
         this.RemoveHorse();
     }
 
     public static GateChallenge GetChallenge(int _id)
     {
         GameObject challengePrefab = RidingHall.GetChallengePrefab(_id);
-        if ((Object) challengePrefab == (Object) null)
+        if (challengePrefab == null)
         {
-            Debug.LogError((object) ("challenge is null: " + (object) _id));
-            return (GateChallenge) null;
+            Debug.LogError("challenge is null: " + _id);
+            return null;
         }
         return challengePrefab.GetComponent<GateChallenge>();
     }
