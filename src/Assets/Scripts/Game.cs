@@ -154,7 +154,7 @@ public class Game : MonoBehaviour
         if (instance.saveGame != null)
         {
             Debug.LogWarning("autosaving game");
-            SaveGameManager.WriteSaveGame((ISaveGame)instance.saveGame, instance.currentSaveGameFile);
+            SaveGameManager.WriteSaveGame(instance.saveGame, instance.currentSaveGameFile);
         }
         else
         {
@@ -235,12 +235,12 @@ public class Game : MonoBehaviour
         }
         MinigameInfo[] games = HorseManager.GetHorse().minigames;
 
-        float deltaMs = Time.deltaTime;
+        float deltaSeconds = Time.deltaTime;
 
         // tick cooldowns for all games
         for (int ix = 0; ix < games.Length; ix++)
         {
-            float cooldown = games[ix].cooldownSeconds - deltaMs;
+            float cooldown = games[ix].cooldownSeconds - deltaSeconds;
 
             // clamp to 0
             cooldown = Mathf.Max(0.0f, cooldown);

@@ -484,8 +484,7 @@ public class MenuController : MonoBehaviour
 
         for (int ix = 0; ix < uiAnims.Length; ix++)
         {
-            float trial = uiAnims[ix].moveTimeSeconds;
-            max = Mathf.Max(max, trial);
+            max = Mathf.Max(max, uiAnims[ix].moveTimeSeconds);
         }
 
         return max;

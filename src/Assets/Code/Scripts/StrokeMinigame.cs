@@ -88,8 +88,7 @@ public class StrokeMinigame : MonoBehaviour, IFocusHandler
         //turn on the hitboxes
         EnableHitboxesFor(currentVariation.minigameType);
 
-		CameraControl ccc = CameraControl.GetInstance();
-		ccc.SetTarget( currentVariation.cameraTarget.gameObject );
+		CameraControl.GetInstance().SetTarget( currentVariation.cameraTarget.gameObject );
 
 		int numPlayed = MinigameInfo.GetNumPlayedAll( _gameType );
 		if (numPlayed == 0 && currentVariation.showInfoTextPopup)

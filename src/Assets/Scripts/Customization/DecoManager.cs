@@ -27,7 +27,7 @@ public static class DecoManager
   // the default item's id of each equipable tab (SaddleCloth, Saddle, Bridle, Fun), or -1
   public static int[] GetDefaultEquipment()
   {
-    int[] equipment = new int[4] { -1, -1, -1, -1 };
+    int[] equipment = new int[(int)DecoTab.All] { -1, -1, -1, -1 };
     foreach (DecoItem item in decoItems)
     {
       if (item.isDefaultItem && item.tab != DecoTab.All)

@@ -19,7 +19,7 @@ public class SaddleHouse : HouseInside
 
     private static string animName = "idle";
 
-    private Popup p;
+    private Popup popup;
 
     protected override void Start ()
     {
@@ -39,9 +39,9 @@ public class SaddleHouse : HouseInside
 
         MenuController mc = Game.GetMenuController();
         mc.ShowPopup( PopupType.PimpMyHorse, PopupBehavior.ReopenIfAlreadyPresent );
-        p = mc.GetPopup();
-        arrowPrev = p.transform.FindChild( "button_prevItem" ).GetComponent<UIButton>();
-        arrowNext = p.transform.FindChild( "button_nextItem" ).GetComponent<UIButton>();
+        popup = mc.GetPopup();
+        arrowPrev = popup.transform.FindChild( "button_prevItem" ).GetComponent<UIButton>();
+        arrowNext = popup.transform.FindChild( "button_nextItem" ).GetComponent<UIButton>();
 
         pimpModel = (GameObject)Instantiate( pimpItemsPrefab );
         pimpModel.transform.parent = horseContainer;
@@ -51,7 +51,7 @@ public class SaddleHouse : HouseInside
 
         // start with nothing selected, so that we can load the players' equipped items
         // if a given tab setting is -1, we'll leave that item tab set to nothing
-        equippedIndices = new int[4] { -1, -1, -1, -1 };
+        equippedIndices = new int[(int)DecoTab.All] { -1, -1, -1, -1 };
 
         FindDecoItems();
 
@@ -74,7 +74,7 @@ public class SaddleHouse : HouseInside
 
         CreateHorse();
         SetTabsButtonState();
-        SetTab(3);
+        SetTab((int)DecoTab.Fun);
         UpdateItems( pimpModel.transform, false, horseAnim );
     }
 
@@ -85,7 +85,7 @@ public class SaddleHouse : HouseInside
 
     UIButton GetTabButton (int _tab)
     {
-        EventListener[] listeners = p.GetComponentsInChildren<EventListener>();
+        EventListener[] listeners = popup.GetComponentsInChildren<EventListener>();
         foreach(EventListener el in listeners)
         {
             if (el.userData.intData == _tab && el.callback == "OnSelectType")
@@ -227,7 +227,7 @@ public class SaddleHouse : HouseInside
     void Save ()
     {
         Horse horse = HorseManager.GetHorse();
-        int[] itemIDs = new int[4];
+        int[] itemIDs = new int[(int)DecoTab.All];
 
         for (int i = 0; i < equippedIndices.Length; ++i)
         {

@@ -64,8 +64,7 @@ public class MinigameButton : MonoBehaviour
 	}
 	void UpdateCooldownBar()
 	{
-		float time = (minigameInfo.cooldownSeconds / variation.cooldownSeconds);
-		bar.fill = time;
+		bar.fill = minigameInfo.cooldownSeconds / variation.cooldownSeconds;
 	}
 	bool HasEnoughXP()
 	{
