@@ -23,7 +23,7 @@ public class SaveData : ISaveGame
 
     public bool[] unlockedChallenges;
 
-    public bool[] hasSeenRiding = new bool[(int) ChallengeGroup.COUNT];
+    public bool[] hasSeenRiding = new bool[(int)ChallengeGroup.COUNT];
 
     public bool hasSeenStable = false;
 
@@ -50,11 +50,11 @@ public class SaveData : ISaveGame
 
     public void SavegameMigration()
     {
-        if (hasSeenRiding.Length != (int) ChallengeGroup.COUNT)
+        if (hasSeenRiding.Length != (int)ChallengeGroup.COUNT)
         {
             Debug.LogWarning("savegame migration: updating hasSeenRiding");
 
-            bool[] newHasSeenRiding = new bool[(int) ChallengeGroup.COUNT];
+            bool[] newHasSeenRiding = new bool[(int)ChallengeGroup.COUNT];
             for (int ix = 0; ix < hasSeenRiding.Length; ix++)
             {
                 newHasSeenRiding[ix] = hasSeenRiding[ix];
@@ -81,10 +81,10 @@ public class SaveData : ISaveGame
             this.achievementData.completedAchievements = new int[0];
         }
 
-        if (this.achievementData.strokeGameCounts == null || this.achievementData.strokeGameCounts.Length < (int) MinigameType.COUNT)
+        if (this.achievementData.strokeGameCounts == null || this.achievementData.strokeGameCounts.Length < (int)MinigameType.COUNT)
         {
             Debug.Log("savegame migration: strokeGameCount");
-            int[] newStrokeGameCounts = new int[(int) MinigameType.COUNT];
+            int[] newStrokeGameCounts = new int[(int)MinigameType.COUNT];
             for (int ix = 0; this.achievementData.strokeGameCounts != null && ix < this.achievementData.strokeGameCounts.Length; ix++)
             {
                 newStrokeGameCounts[ix] = this.achievementData.strokeGameCounts[ix];
@@ -99,7 +99,7 @@ public class SaveData : ISaveGame
         }
 
         // this happens when decolets are added
-        int currentEquippableDecoCount = (int) DecoTab.All;
+        int currentEquippableDecoCount = (int)DecoTab.All;
         for (int horseIx = 0; horses != null && horseIx < horses.Length; horseIx++)
         {
             Horse horse = horses[horseIx];
